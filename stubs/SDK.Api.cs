@@ -38,11 +38,9 @@ namespace SDK.Api
     {
         /// <summary>The banners on screen now.</summary>
         public static readonly List<BannerAdControl> showing = new List<BannerAdControl>();
-        public int position;
 
         public void showBanner(int position)
         {
-            this.position = position;
             if (!showing.Contains(this)) showing.Add(this);
         }
 

@@ -2,7 +2,6 @@
 // do not move by themselves; the host sends the contacts and triggers. Raycast and OverlapBoxAll
 // test the BoxCollider2Ds of active objects as axis-aligned boxes.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
@@ -100,6 +99,6 @@ namespace UnityEngine
             }).ToArray<Collider2D>();
         }
 
-        static IEnumerable<BoxCollider2D> Boxes() => Engine.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<BoxCollider2D>());
+        static BoxCollider2D[] Boxes() => Object.FindObjectsOfType<BoxCollider2D>();
     }
 }

@@ -365,7 +365,7 @@ namespace UnityEngine
             Input.up.Clear();
         }
 
-        static List<MonoBehaviour> Behaviours() => objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<MonoBehaviour>()).ToList();
+        static MonoBehaviour[] Behaviours() => Object.FindObjectsOfType<MonoBehaviour>();
 
         static void Send(string message)
         {

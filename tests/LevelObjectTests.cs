@@ -20,6 +20,15 @@ public class LevelObjectTests
         Assert.Equal(80 - 37 * 0.8f, barrel.eulerAngles.z, 3);
         Engine.Run(2);
         Assert.Equal(20 + 62 * 0.8f, barrel.eulerAngles.z, 3);
+
+        At("GamePlay 0");
+        GameObject.Find("cannon").GetComponent<CannonControl>().angleFix = new float[] { -30, 30 };
+        Engine.Frame();
+        barrel = Find("barrel");
+        Engine.Run(1);
+        Assert.Equal(10, barrel.eulerAngles.z, 3);
+        Engine.Run(1.5f);
+        Assert.Equal(360 + 30 - 49 * 0.8f, barrel.eulerAngles.z, 3);
     }
 
     [Fact]

@@ -57,6 +57,11 @@ public class levelControl : MonoBehaviour
                     }
                 }
             }
+            else
+            {
+                // Locked: nothing loads, so the tutorial flag and the map's banner stay as they are.
+                return;
+            }
         }
         else
         {

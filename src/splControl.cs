@@ -37,6 +37,8 @@ public class splControl : MonoBehaviour {
     #region run game on NetworkError
     IEnumerator RunGameonNetWorkError() {
         yield return new WaitForSeconds(6f);
+        // The splash goes with this load; a late onFinish must not reach it.
+        ConstantSdk.sdkControl.onFinish -= HandleOnFinish;
         SceneManager.LoadScene(1);
 
     }

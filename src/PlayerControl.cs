@@ -1217,7 +1217,7 @@ public class PlayerControl : MonoBehaviour
     void OnDownGravity()
     {
         GameManagerDemo.Instance._render.gameObject.SetActive(true);
-        GameManagerDemo.Instance._render.color = (Color32)new Color32(29,130,216,100);
+        GameManagerDemo.Instance._render.color = new Color32(29,130,216,100);
         // While swimming, gravityScale stays 0; valueGravity is applied when the player leaves the
         // water.
         if (playerState != PlayerState.swim)
@@ -1231,7 +1231,7 @@ public class PlayerControl : MonoBehaviour
     void OnUpGravity()
     {
         GameManagerDemo.Instance._render.gameObject.SetActive(true);
-        GameManagerDemo.Instance._render.color = (Color32)new Color32(255,0,0,100);
+        GameManagerDemo.Instance._render.color = new Color32(255,0,0,100);
         if (playerState != PlayerState.swim)
              rb2d.gravityScale = 1.5f;
         valueGravity = 1.5f;

@@ -58,8 +58,7 @@ public class MenuDemoControl : MonoBehaviour
         {
             if (PlayerPrefs.GetInt("removeAds") == 0)
             {
-                bool flag = ConstantSdk.sdkControl.isExitAdsLoad();
-                if (flag)
+                if (ConstantSdk.sdkControl.isExitAdsLoad())
                 {
                     ConstantSdk.sdkControl.showExitAds();
                 }

@@ -102,7 +102,7 @@ public class IAPControl : MonoBehaviour , IStoreListener
         return PurchaseProcessingResult.Complete;
     }
 
-    public void OnPurchaseFailed(Product product, PurchaseFailureReason dailuerReason)
+    public void OnPurchaseFailed(Product product, PurchaseFailureReason failureReason)
     {
         Debug.Log("fails");
     }

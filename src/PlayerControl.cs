@@ -473,7 +473,7 @@ public class PlayerControl : MonoBehaviour
        
        
     }
-    IEnumerator OnSwinTrigger()
+    IEnumerator OnSwimTrigger()
     {
         // The wait state keeps Update, FixedUpdate and the collision handlers idle while the entry
         // fall is braked.
@@ -1159,7 +1159,7 @@ public class PlayerControl : MonoBehaviour
             if (col.gameObject.tag == "water"&& playerState != PlayerState.swim)
             {
 
-                StartCoroutine(OnSwinTrigger());
+                StartCoroutine(OnSwimTrigger());
               
             }
             if (col.gameObject.tag == "die")
